@@ -176,7 +176,7 @@ namespace Hid_Driver_App
                     } break;
             }
 
-            string strPath = XmlOperate.GetCurLanguagePath();
+            XmlOperate.GetCurLanguagePath();
 
             InitMenu();
 
