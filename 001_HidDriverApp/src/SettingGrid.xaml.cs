@@ -59,14 +59,14 @@ namespace Hid_Driver_App
                 case "ApplyButton":
                     Byte[] inBuf = new Byte[8] { 0x10, 0x11, 0x01, 0xBB, 0x00, 0x00, 0x00, 0x00 };
                     Byte[] inRetBuf = new Byte[8] { 0x10, 0x11, 0xFF, 0xFF, 0x00, 0x00, 0x00, 0x00 };
-                    // Item 3 has no case, so byte 2 keeps its initial 0x01 and a selection of 3 is
-                    // sent the same as 1.
                     int index = Convert.ToInt32(DotComboBox.SelectedItem);
                     switch (index)
                     {
                         case 1: inBuf[2] = 0x01;
                              break;
                         case 2: inBuf[2] = 0x02;
+                            break;
+                        case 3: inBuf[2] = 0x03;
                             break;
                         case 4: inBuf[2] = 0x04;
                             break;
