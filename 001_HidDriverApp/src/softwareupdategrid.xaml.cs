@@ -93,10 +93,10 @@ namespace Hid_Driver_App
                         return;
                     }
 
-                    UsbCommunication.Current.BurnCommand(this);
-
                     // Buttons stay disabled until SetButtonState(true) is called again.
                     SetButtonState(false);
+
+                    UsbCommunication.Current.BurnCommand(this);
                     break;
             }
         }
