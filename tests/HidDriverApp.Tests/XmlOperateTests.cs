@@ -1,0 +1,40 @@
+using System.IO;
+using Hid_Driver_App;
+using Xunit;
+
+namespace HidDriverApp.Tests
+{
+    public class XmlOperateTests
+    {
+        [Fact]
+        public void LookupReadsTheShippedEnglishText()
+        {
+            Assert.Equal("Settings", XmlOperate.GetButtonContent("TitleGrid", "Setting"));
+            Assert.Equal("", XmlOperate.GetButtonContent("TitleGrid", "NoSuchKey"));
+            Assert.Equal("", XmlOperate.GetButtonContent("NoSuchSection", "Setting"));
+        }
+
+        [Fact]
+        public void SwitchingTheLanguageChangesTheLookupAndBack()
+        {
+            string strCulture = File.ReadAllText("Language/Culture.xml");
+            try
+            {
+                XmlOperate.SetLanguageContent("Chinese");
+                XmlOperate.GetCurLanguagePath();
+                Assert.Equal("MenuItem_Chinese", XmlOperate.CurrentLangauge);
+                Assert.Equal("", XmlOperate.GetButtonContent("TitleGrid", "Setting"));
+
+                XmlOperate.SetLanguageContent("English");
+                XmlOperate.GetCurLanguagePath();
+                Assert.Equal("MenuItem_English", XmlOperate.CurrentLangauge);
+                Assert.Equal("Settings", XmlOperate.GetButtonContent("TitleGrid", "Setting"));
+            }
+            finally
+            {
+                File.WriteAllText("Language/Culture.xml", strCulture);
+                XmlOperate.GetCurLanguagePath();
+            }
+        }
+    }
+}
