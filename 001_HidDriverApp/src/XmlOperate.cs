@@ -36,10 +36,8 @@ namespace Hid_Driver_App
                     XmlNodeList s5Nodelist = libraryNodeList[0].ChildNodes;    //当前节点的直接子节点
                     foreach (XmlNode xn in s5Nodelist)
                     {
-                        // This cast throws if OppPoint contains a comment or any other non-element
-                        // node.
-                        XmlElement xe = (XmlElement)xn;
-                        if (xe.Name == "Language")
+                        XmlElement xe = xn as XmlElement;
+                        if (xe != null && xe.Name == "Language")
                         {
                             strLanguage = xe.GetAttribute("content");   //获得要查找的值 
                             break;
@@ -86,8 +84,8 @@ namespace Hid_Driver_App
                     XmlNodeList s5Nodelist = libraryNodeList[0].ChildNodes;    //当前节点的直接子节点
                     foreach (XmlNode xn in s5Nodelist)
                     {
-                        XmlElement xe = (XmlElement)xn;
-                        if (xe.Name == "Language")
+                        XmlElement xe = xn as XmlElement;
+                        if (xe != null && xe.Name == "Language")
                         {
                             XmlAttribute newAtt = xe.GetAttributeNode("content");
                             newAtt.Value = strContent;  //更改节点属性值 
@@ -128,8 +126,8 @@ namespace Hid_Driver_App
                     XmlNodeList s5Nodelist = libraryNodeList[0].ChildNodes;    //当前节点的直接子节点
                     foreach (XmlNode xn in s5Nodelist)
                     {
-                        XmlElement xe = (XmlElement)xn;
-                        if (xe.Name == strName)
+                        XmlElement xe = xn as XmlElement;
+                        if (xe != null && xe.Name == strName)
                         {
                             strValue = xe.InnerText;    //获得要查找的值 
                             break;

@@ -12,6 +12,17 @@ namespace HidDriverApp.Tests
             Assert.Equal("Settings", XmlOperate.GetButtonContent("TitleGrid", "Setting"));
             Assert.Equal("", XmlOperate.GetButtonContent("TitleGrid", "NoSuchKey"));
             Assert.Equal("", XmlOperate.GetButtonContent("NoSuchSection", "Setting"));
+
+            string strEnglish = File.ReadAllText("Language/HidApp_English.xml");
+            try
+            {
+                File.WriteAllText("Language/HidApp_English.xml", strEnglish.Replace("<TitleGrid>", "<TitleGrid><!-- note -->"));
+                Assert.Equal("Settings", XmlOperate.GetButtonContent("TitleGrid", "Setting"));
+            }
+            finally
+            {
+                File.WriteAllText("Language/HidApp_English.xml", strEnglish);
+            }
         }
 
         [Fact]
@@ -29,6 +40,11 @@ namespace HidDriverApp.Tests
                 XmlOperate.GetCurLanguagePath();
                 Assert.Equal("MenuItem_English", XmlOperate.CurrentLangauge);
                 Assert.Equal("Settings", XmlOperate.GetButtonContent("TitleGrid", "Setting"));
+
+                File.WriteAllText("Language/Culture.xml", strCulture.Replace("<OppPoint>", "<OppPoint><!-- note -->"));
+                XmlOperate.SetLanguageContent("Chinese");
+                XmlOperate.GetCurLanguagePath();
+                Assert.Equal("MenuItem_Chinese", XmlOperate.CurrentLangauge);
             }
             finally
             {
