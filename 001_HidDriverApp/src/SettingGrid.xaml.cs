@@ -307,19 +307,18 @@ namespace Hid_Driver_App
         }
 
         /// <summary>
-        /// The radio buttons are checked before the sliders are reset. Resetting a slider whose
-        /// value actually changes fires ValueChanged and unchecks the radio buttons that were just
-        /// set.
+        /// The sliders are reset before the radio buttons are checked, since resetting a slider
+        /// whose value actually changes fires ValueChanged and unchecks its radio buttons.
         /// </summary>
         public void SetDefaultState()
         {
          
+            SmoothChangeControl.Value = 0;
+            SpeedChangeControl.Value = 0;
             DefaultSmoothRadioButton.IsChecked = true;
             DefaultSpeedRadioButton.IsChecked = true;
             DefaultEdgeProcessRadioButton.IsChecked = true;
             EnableAutoADRadioButton.IsChecked = true;
-            SmoothChangeControl.Value = 0;
-            SpeedChangeControl.Value = 0;
         }
     }
 }
