@@ -114,7 +114,7 @@ namespace Hid_Driver_App
             // anything is queued.
             int iIndex = strContent.LastIndexOf(":");
             string strLastString = strContent.Substring(iIndex + 1, strContent.Length - iIndex - 1);
-            if (!strLastString.Contains("0000000100") && !strLastString.Contains("0000AA"))
+            if (!strLastString.Contains("00000001") && !strLastString.Contains("0000AA"))
             {
                 return false;
             }
@@ -166,7 +166,7 @@ namespace Hid_Driver_App
             byte by0, by1;
             by0 = by1 = 0;
 
-            int iCount = strContent.Length;
+            int iCount = strContent.Length - 1;
             iCount /= 2;
             for (int i = 1; i <= iCount; i++)
             {
