@@ -306,7 +306,7 @@ namespace Hid_Driver_App
         private void Button_Click(object sender, RoutedEventArgs e)   
         {
             // 截图
-            string strName = String.Format("{0:yyyyMMddhhmm}", DateTime.Now) + ".jpg";
+            string strName = String.Format("{0:yyyyMMddhhmm}", DateTime.Now) + ".png";
 
             strName = BaseMethod.GetCurrentFolder(strName);
 
@@ -345,8 +345,6 @@ namespace Hid_Driver_App
             {
                 hWndSource.AddHook(new HwndSourceHook(WndProc));
             }
-
-            base.OnSourceInitialized(e);
         }
 
         public static int WM_INPUT = 0x00FF;
