@@ -37,7 +37,7 @@ namespace Hid_Driver_App
         /// </summary>
         public void SetWaveData(byte[] tArrByte)
         {
-            if (tArrByte[1] == 0xfF)
+            if (tArrByte[1] == 0xFF)
             {
                 // An 0xA0 packet with byte 5 equal to 0 starts a new pass, so the board layout is
                 // checked and every board is redrawn before any data is added.
@@ -73,7 +73,7 @@ namespace Hid_Driver_App
                     _curSinglePCBoardData.SetLedCount(tArrByte[8], bAB, _SinglePCBWidth, _SinglePCBHeight);
                 }
             }
-            else if (tArrByte[1] == 0xBb)
+            else if (tArrByte[1] == 0xBB)
             {
                 // Byte 2 holds the number of 16-bit values, low byte first. The first two start at
                 // byte 3; from the third on the offset moves by one, so value 2 is read from bytes
