@@ -138,8 +138,8 @@ namespace Hid_Driver_App
                     }
                     // Row height is 30, so index 9 lands at top 60 in the second column (9 % 4 =
                     // 1, left 200).
-                    int iClock = i / 4 * 30;
-                    Canvas.SetTop(tCanvas, iClock);
+                    int iTop = i / 4 * 30;
+                    Canvas.SetTop(tCanvas, iTop);
                     ContentPanel.Children.Add(tCanvas);
                 }
             }

@@ -68,7 +68,7 @@ namespace Hid_Driver_App
         /// Returns the text after the last backslash, or the whole string when there is none, since
         /// LastIndexOf gives -1.
         /// </summary>
-        public static string GetFilePath(string strName)
+        public static string GetFileName(string strName)
         {
             //截取当前程序的路径
             int i = strName.LastIndexOf('\\');

@@ -310,15 +310,15 @@ namespace Hid_Driver_App
 
             strName = BaseMethod.GetCurrentFolder(strName);
 
-            double a = ContentPanel.ActualWidth;
+            double x = ContentPanel.ActualWidth;
             double y = ContentPanel.ActualHeight;
             DrawingVisual drawingvisual = new DrawingVisual();
             using (DrawingContext context = drawingvisual.RenderOpen())
             {
-                context.DrawRectangle(new VisualBrush(ContentPanel), null, new Rect(0, 0, a, y));
+                context.DrawRectangle(new VisualBrush(ContentPanel), null, new Rect(0, 0, x, y));
                 context.Close();
             }
-            RenderTargetBitmap bmp = new RenderTargetBitmap((int)a, (int)y, 96, 96, PixelFormats.Pbgra32);
+            RenderTargetBitmap bmp = new RenderTargetBitmap((int)x, (int)y, 96, 96, PixelFormats.Pbgra32);
             bmp.Render(drawingvisual);
 
             {

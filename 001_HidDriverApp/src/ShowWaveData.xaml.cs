@@ -149,14 +149,14 @@ namespace Hid_Driver_App
 
                     for (int i = 0; i < iRow; ++i)
                     {
-                        RowDefinition rowFifth = new RowDefinition();
-                        ShowContentGrid.RowDefinitions.Add(rowFifth);
+                        RowDefinition rowDefinition = new RowDefinition();
+                        ShowContentGrid.RowDefinitions.Add(rowDefinition);
                     }
 
                     for (int i = 0; i < iColumn; ++i)
                     {
-                        ColumnDefinition columFifth = new ColumnDefinition();
-                        ShowContentGrid.ColumnDefinitions.Add(columFifth);
+                        ColumnDefinition columnDefinition = new ColumnDefinition();
+                        ShowContentGrid.ColumnDefinitions.Add(columnDefinition);
                     }
 
                     for (int iCount = 0; iCount < iTotalBoard; ++iCount)

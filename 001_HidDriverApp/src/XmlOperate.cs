@@ -30,11 +30,11 @@ namespace Hid_Driver_App
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.XmlResolver = null;
                 xDoc.Load(strLanguePath);
-                XmlNodeList libraryNodeList = xDoc.GetElementsByTagName("OppPoint");
-                if (libraryNodeList.Count > 0)
+                XmlNodeList sectionNodeList = xDoc.GetElementsByTagName("OppPoint");
+                if (sectionNodeList.Count > 0)
                 {
-                    XmlNodeList s5Nodelist = libraryNodeList[0].ChildNodes;    //当前节点的直接子节点
-                    foreach (XmlNode xn in s5Nodelist)
+                    XmlNodeList childNodeList = sectionNodeList[0].ChildNodes;    //当前节点的直接子节点
+                    foreach (XmlNode xn in childNodeList)
                     {
                         XmlElement xe = xn as XmlElement;
                         if (xe != null && xe.Name == "Language")
@@ -78,11 +78,11 @@ namespace Hid_Driver_App
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.XmlResolver = null;
                 xDoc.Load(strLanguePath);
-                XmlNodeList libraryNodeList = xDoc.GetElementsByTagName("OppPoint");
-                if (libraryNodeList.Count > 0)
+                XmlNodeList sectionNodeList = xDoc.GetElementsByTagName("OppPoint");
+                if (sectionNodeList.Count > 0)
                 {
-                    XmlNodeList s5Nodelist = libraryNodeList[0].ChildNodes;    //当前节点的直接子节点
-                    foreach (XmlNode xn in s5Nodelist)
+                    XmlNodeList childNodeList = sectionNodeList[0].ChildNodes;    //当前节点的直接子节点
+                    foreach (XmlNode xn in childNodeList)
                     {
                         XmlElement xe = xn as XmlElement;
                         if (xe != null && xe.Name == "Language")
@@ -120,11 +120,11 @@ namespace Hid_Driver_App
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.XmlResolver = null;
                 xDoc.Load(m_CurrentLanguagePath);
-                XmlNodeList libraryNodeList = xDoc.GetElementsByTagName(strSection);
-                if (libraryNodeList.Count > 0)
+                XmlNodeList sectionNodeList = xDoc.GetElementsByTagName(strSection);
+                if (sectionNodeList.Count > 0)
                 {
-                    XmlNodeList s5Nodelist = libraryNodeList[0].ChildNodes;    //当前节点的直接子节点
-                    foreach (XmlNode xn in s5Nodelist)
+                    XmlNodeList childNodeList = sectionNodeList[0].ChildNodes;    //当前节点的直接子节点
+                    foreach (XmlNode xn in childNodeList)
                     {
                         XmlElement xe = xn as XmlElement;
                         if (xe != null && xe.Name == strName)

@@ -65,7 +65,7 @@ namespace Hid_Driver_App
                     bool bResult = openFileDialog.ShowDialog().Value;
                     if (bResult)
                     {
-                        DocTextBox.Text = BaseMethod.GetFilePath(openFileDialog.FileName);
+                        DocTextBox.Text = BaseMethod.GetFileName(openFileDialog.FileName);
                         _curFileName = openFileDialog.FileName;
                     }
                     break;

@@ -25,10 +25,10 @@ namespace HidDriverApp.Tests
         }
 
         [Fact]
-        public void GetFilePathKeepsTheNameAfterTheLastBackslash()
+        public void GetFileNameKeepsTheNameAfterTheLastBackslash()
         {
-            Assert.Equal("touch.hex", BaseMethod.GetFilePath(@"C:\firmware\v2\touch.hex"));
-            Assert.Equal("touch.hex", BaseMethod.GetFilePath("touch.hex"));
+            Assert.Equal("touch.hex", BaseMethod.GetFileName(@"C:\firmware\v2\touch.hex"));
+            Assert.Equal("touch.hex", BaseMethod.GetFileName("touch.hex"));
         }
     }
 }
