@@ -72,8 +72,7 @@ namespace Hid_Driver_App
         {
             //截取当前程序的路径
             int i = strName.LastIndexOf('\\');
-            string strLanguePath = strName.Substring(i + 1, strName.Length - i - 1);
-            return strLanguePath;
+            return strName.Substring(i + 1, strName.Length - i - 1);
         }
 
 
@@ -132,7 +131,7 @@ namespace Hid_Driver_App
         {
             for (int i = iPos; i < tArrByte.Length; i++)
             {
-                tArrByte[i] = (byte)0;
+                tArrByte[i] = 0;
             }
         }
 
@@ -143,8 +142,7 @@ namespace Hid_Driver_App
             string strCurrentPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
             //截取当前程序的路径
             int i = strCurrentPath.LastIndexOf('\\');
-            string strLanguePath = strCurrentPath.Substring(0, i) + "\\" + strFileName;
-            return strLanguePath;
+            return strCurrentPath.Substring(0, i) + "\\" + strFileName;
         }
     }
 }

@@ -144,8 +144,7 @@ namespace Hid_Driver_App
 
         private string GetContentName(string strName)
         {
-            string strContent = XmlOperate.GetButtonContent("MainWindow", strName);
-            return strContent;
+            return XmlOperate.GetButtonContent("MainWindow", strName);
         }
 
         private void MenuItem_Click(object sender, RoutedEventArgs e)

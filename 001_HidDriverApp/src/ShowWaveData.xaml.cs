@@ -144,8 +144,8 @@ namespace Hid_Driver_App
                 {
                     // The sizes come from the grid's current actual size with 8 subtracted, so
                     // they are 0 or negative before the control has been laid out.
-                    _SinglePCBHeight = ShowContentGrid.ActualHeight / (double)iRow - 8;
-                    _SinglePCBWidth = ShowContentGrid.ActualWidth / (double)iColumn - 8;
+                    _SinglePCBHeight = ShowContentGrid.ActualHeight / iRow - 8;
+                    _SinglePCBWidth = ShowContentGrid.ActualWidth / iColumn - 8;
 
                     for (int i = 0; i < iRow; ++i)
                     {

@@ -187,7 +187,6 @@ namespace Hid_Driver_App
         {
             // An LED-info record has 0xAA at byte 2 and 0xBB at byte 5, with big-endian X and Y
             // LED counts around them, e.g. 00 40 gives 64.
-            bool bRe = false;
             if (tArrByte[2] == 0xaa)
             {
                 if (tArrByte[5] == 0xbb)
@@ -198,7 +197,7 @@ namespace Hid_Driver_App
                     return true;
                 }
             }
-            return bRe;
+            return false;
 
         }
         #endregion
