@@ -43,7 +43,7 @@ namespace Hid_Driver_App
             this.ShowInTaskbar = false;
             // Closing is used rather than Closed, so CalibrationShow is cleared before the window
             // is gone, including when the close is triggered by Escape.
-            this.Closing += Window_Closed;
+            this.Closing += Window_Closing;
             _Canvas = new Canvas();
             this.Content = _Canvas;
             InitPath();
@@ -320,7 +320,7 @@ namespace Hid_Driver_App
             }
         }
 
-        private void Window_Closed(object sender, System.ComponentModel.CancelEventArgs e)
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             UsbCommunication.Current.CalibrationShow = false;
         }
