@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.IO;
 using System.Windows.Threading;
-using System.Xml.XPath;
 using System.Windows.Interop;
 
 

@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
 

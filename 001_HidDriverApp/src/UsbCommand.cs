@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace Hid_Driver_App
 {
     /// <summary>
